@@ -1,4 +1,3 @@
-using DQNUtil;
 using UnityEngine;
 
 public class Ctr_Maze : MonoBehaviour

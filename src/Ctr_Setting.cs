@@ -1,4 +1,3 @@
-using Shadowflit.Bliss.AndroidEssentials;
 using UnityEngine;
 
 public class Ctr_Setting : MonoBehaviour

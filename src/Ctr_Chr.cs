@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Ctr_ToolChr : MonoBehaviour
+public class Ctr_Chr : MonoBehaviour
 {
     [SerializeField]
     Transform Trans_Head;
@@ -51,13 +51,13 @@ public class Ctr_ToolChr : MonoBehaviour
         Obj_Shadow.SetActive(true);
         // Tiles the character already overlaps at spawn are marked passed silently, without the
         // collect sound.
-        for (int i = 0; i < Mgr_Tool.Instance.List_TileBounds.Count; i++)
+        for (int i = 0; i < Mgr_InGameMaze.Instance.List_TileBounds.Count; i++)
         {
-            if (!Mgr_Tool.Instance.List_TileBounds[i].isPassTile)
+            if (!Mgr_InGameMaze.Instance.List_TileBounds[i].isPassTile)
             {
-                if (Mgr_Tool.Instance.List_TileBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
+                if (Mgr_InGameMaze.Instance.List_TileBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
                 {
-                    Mgr_Tool.Instance.List_TileBounds[i].SetPassTile(Cor_PassTile);
+                    Mgr_InGameMaze.Instance.List_TileBounds[i].SetPassTile(Cor_PassTile);
                 }
             }
         }
@@ -106,14 +106,14 @@ public class Ctr_ToolChr : MonoBehaviour
 
         // Tiles are coloured before the wall check, so the tile under the character is marked on
         // the same step that it stops.
-        for (int i = 0; i < Mgr_Tool.Instance.List_TileBounds.Count; i++)
+        for (int i = 0; i < Mgr_InGameMaze.Instance.List_TileBounds.Count; i++)
         {
-            if (!Mgr_Tool.Instance.List_TileBounds[i].isPassTile)
+            if (!Mgr_InGameMaze.Instance.List_TileBounds[i].isPassTile)
             {
-                if (Mgr_Tool.Instance.List_TileBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
+                if (Mgr_InGameMaze.Instance.List_TileBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
                 {
-                    Mgr_Tool.Instance.PlaySfx_EatCube();
-                    Mgr_Tool.Instance.List_TileBounds[i].SetPassTile(Cor_PassTile);
+                    Mgr_InGameMaze.Instance.PlaySfx_EatCube();
+                    Mgr_InGameMaze.Instance.List_TileBounds[i].SetPassTile(Cor_PassTile);
                 }
             }
         }
@@ -121,9 +121,9 @@ public class Ctr_ToolChr : MonoBehaviour
         int _collTIle = -1;
         // Only the first wall that overlaps is used; the snap in the branches below relies on that
         // single wall's bounds.
-        for (int i = 0; i < Mgr_Tool.Instance.List_WallBounds.Count; i++)
+        for (int i = 0; i < Mgr_InGameMaze.Instance.List_WallBounds.Count; i++)
         {
-            if (Mgr_Tool.Instance.List_WallBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
+            if (Mgr_InGameMaze.Instance.List_WallBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
             {
                 _collTIle = i;
                 break;
@@ -138,22 +138,22 @@ public class Ctr_ToolChr : MonoBehaviour
             {
                 // Snap flush against the wall's near face, half a tile away from its centre edge:
                 // a wall at x 5 with extents.x 0.5 and TileSize 1 leaves the character at x 4.
-                FixPos.x = Mgr_Tool.Instance.List_WallBounds[_collTIle].transform.position.x - (Mgr_Tool.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_Tool.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.x - (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_hori");
             }
             else if (MoveDir.x < 0)
             {
-                FixPos.x = Mgr_Tool.Instance.List_WallBounds[_collTIle].transform.position.x + (Mgr_Tool.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_Tool.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.x + (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_hori");
             }
             else if (MoveDir.y > 0)
             {
-                FixPos.y = Mgr_Tool.Instance.List_WallBounds[_collTIle].transform.position.y - (Mgr_Tool.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_Tool.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.y - (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_verti_top");
             }
             else if (MoveDir.y < 0)
             {
-                FixPos.y = Mgr_Tool.Instance.List_WallBounds[_collTIle].transform.position.y + (Mgr_Tool.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_Tool.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.y + (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_verti");
             }
             transform.position = FixPos;

@@ -1183,5 +1183,6 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	}
 
 	public void SetVisibleLoading(bool _view) {
+		Obj_LoadGame.SetActive(_view);
 	}
 }

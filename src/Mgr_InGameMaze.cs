@@ -563,7 +563,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	public void BtnClick_Restart() {
 		PlaySfx_Click();
 
-		if(!Obj_LevelPan.activeSelf) {
+		if(!Obj_PanLevel.activeSelf) {
 			if(Obj_PanResult.activeSelf) {
 				Instance.LogEvent("Click_Level_ReStart", "Type", "Result", "Level", NowLevel, "PlayTime", TimeLevelPlay);
 			} else {

@@ -40,7 +40,7 @@ public class Host
     {
         string[] words = line.Trim().Split(' ', 3);
         string target = words.Length > 1 ? words[0] + " " + words[1] : words[0];
-        if (Scene.Buttons.TryGetValue(target, out UnityEngine.UI.Button button) && (!button.interactable || !button.gameObject.activeInHierarchy))
+        if (Scene.Buttons.TryGetValue(target, out UnityEngine.UI.Button button) && (button == null || !button.interactable || !button.gameObject.activeInHierarchy))
         {
             Console.WriteLine("(the button is not there or not interactable)");
         }
@@ -81,6 +81,10 @@ public class Host
                     return false;
                 }
                 Scene.Panels[arg].SetActive(words[0] == "open");
+                return true;
+            case "continue":
+                Scene.Panels["result"].SetActive(false);
+                Scene.Mgr.BtnClick_Next();
                 return true;
             case "tap":
                 return Tap(arg, words.Length > 2 ? words[2] : null);

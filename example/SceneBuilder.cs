@@ -13,7 +13,7 @@ public class GameScene
     public AudioSource Audio;
     // Panels by the name the host's open/close commands use.
     public Dictionary<string, GameObject> Panels = new Dictionary<string, GameObject>();
-    // The scene buttons behind some commands; a command is refused while its button is hidden or not interactable.
+    // The scene buttons behind some commands; a command is refused while its button is missing (null), hidden or not interactable.
     public Dictionary<string, Button> Buttons = new Dictionary<string, Button>();
     public Transform LevelContent;
     public Ctr_ItemChr[] ChrItems;
@@ -100,12 +100,16 @@ public static class SceneBuilder
 
         Ctr_Result result = Add<Ctr_Result>("PanResult", canvas, false);
         Transform panResult = result.transform;
-        Wire(result, "Pan_Review", Node("PanReview", panResult, false), "RectTrans_ClearLevel", Node("ClearLevel", panResult).transform,
+        GameObject panReview = Node("PanReview", panResult, false);
+        scene.Buttons["tap Mgr_InGameMaze.BtnClick_Review"] = Add<Button>("BtnReview", panReview.transform);
+        Wire(result, "Pan_Review", panReview, "RectTrans_ClearLevel", Node("ClearLevel", panResult).transform,
             "lbl_clearLevel", Add<Text>("LblClearLevel", panResult), "snd_StarIn", Clip("snd_StarIn"));
         foreach (string name in new[] { "Obj_PanStarLine", "Obj_StarIn1", "Obj_StarIn2", "Obj_StarIn3", "Obj_ResultGood", "Obj_ResultGreat", "Obj_ResultFantastic", "Obj_BtnContinue", "Obj_PtcFire" })
         {
             Wire(result, name, Node(name, panResult));
         }
+        // The result's Continue button hides the result and calls BtnClick_Next.
+        scene.Buttons["continue"] = scene.Buttons["tap Mgr_InGameMaze.BtnClick_Next"] = ((GameObject)Field(result, "Obj_BtnContinue")).AddComponent<Button>();
         foreach (string name in new[] { "Tr_StarGet1", "Tr_StarGet2", "Tr_StarGet3" })
         {
             Wire(result, name, Node(name, panResult, false).transform);
@@ -128,6 +132,7 @@ public static class SceneBuilder
         }
         Wire(chrSelect, "Items_Chr", scene.ChrItems, "img_CenterChr", Add<Image>("CenterChr", chrSelect.transform),
             "Obj_BtnSelect", Node("BtnSelect", chrSelect.transform), "spriteLoader", spriteLoader);
+        scene.Buttons["tap Ctr_ChrSelect.BtnClick_Select"] = ((GameObject)Field(chrSelect, "Obj_BtnSelect")).AddComponent<Button>();
 
         Ctr_Setting setting = Add<Ctr_Setting>("PanSet", canvas, false);
         foreach (string name in new[] { "Obj_SoundOff", "Obj_SoundOn", "Obj_VibeOn", "Obj_VibeOff", "Obj_Restore" })
@@ -140,6 +145,8 @@ public static class SceneBuilder
         Wire(getChr, "Obj_BtnSelect", Node("BtnSelect", getChr.transform), "Obj_BtnClose", Node("BtnClose", getChr.transform),
             "Obj_PopUp", Node("PopUp", getChr.transform), "img_Chr", Add<Image>("Chr", getChr.transform),
             "spriteLoader", spriteLoader, "snd_getChr", Clip("snd_getChr"));
+        scene.Buttons["tap Ctr_GetChr.BtnClick_Select"] = ((GameObject)Field(getChr, "Obj_BtnSelect")).AddComponent<Button>();
+        scene.Buttons["tap Ctr_GetChr.BtnClick_Close"] = ((GameObject)Field(getChr, "Obj_BtnClose")).AddComponent<Button>();
 
         Wire(mgr, "Obj_PanResult", result.gameObject, "Obj_PanLevel", levelPopup.gameObject, "Obj_PanChrSelect", chrSelect.gameObject,
             "Obj_PanSet", setting.gameObject, "ChrGetPop", getChr);
@@ -150,6 +157,11 @@ public static class SceneBuilder
         scene.Panels["settings"] = setting.gameObject;
         scene.Panels["unlock"] = getChr.gameObject;
         scene.Panels["loading"] = loadGame;
+        // No scene button opens these, and only the level, skin, settings and review panels have a close button.
+        foreach (string command in new[] { "open result", "open review", "open unlock", "open loading", "close result", "close unlock", "close loading" })
+        {
+            scene.Buttons[command] = null;
+        }
 
         for (int i = 0; i < chrIds.Count; i++)
         {

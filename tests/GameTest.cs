@@ -58,9 +58,18 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // The swipes that clear each of the example's mazes (README.md).
+    protected static readonly string[][] Clears =
+    {
+        new[] { "right", "down", "left" },
+        new[] { "right", "down", "left", "up" },
+        new[] { "right", "down", "up", "left", "down", "right", "up", "right" },
+    };
+
     protected void ClearLevelOne()
     {
-        Play("right", "down", "left", "wait 5");
+        Play(Clears[0]);
+        Play("wait 5");
     }
 
     /// <summary>What was printed since the last call.</summary>

@@ -62,13 +62,13 @@ public class PanelTests : GameTest
         Assert.Equal(1f, Field<Image>(Mgr, "img_unlockGauge").fillAmount);
         Assert.Equal("chr_03", Mgr.nowMissionChrID);
 
-        Play("tap Ctr_GetChr." + button);
+        Play("wait 2", "tap Ctr_GetChr." + button);
         Assert.False(Panel("unlock").activeSelf);
         Assert.Equal(inUse, Mgr.UserData.SelectChrID);
         Assert.StartsWith("chr_01", Mgr.PlayerCtr.name);
         Assert.Equal("chr_03", Field<Image>(Mgr, "img_missionChr").sprite.name);
 
-        Play("close result", "tap Mgr_InGameMaze.BtnClick_Next", "wait 2");
+        Play("continue", "wait 2");
         Assert.StartsWith(inUse, Mgr.PlayerCtr.name);
     }
 

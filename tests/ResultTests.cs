@@ -9,12 +9,22 @@ public class ResultTests : GameTest
         get { return Panel("result").GetComponent<Ctr_Result>(); }
     }
 
-    // The result panel as the clear opens it, for this level and play time.
+    // Clears the loaded maze by play, again by the restart button if a result is shown; the result
+    // that the clear opens grades it as this level and play time. The played level is then saved
+    // back, as the example has only its three mazes.
     void ShowResult(int level, float playTime)
     {
+        if (Panel("result").activeSelf)
+        {
+            Play("tap Mgr_InGameMaze.BtnClick_Restart", "wait 1");
+        }
+        int playedLevel = Mgr.NowLevel;
+        Play(Clears[playedLevel - 1]);
         Mgr.NowLevel = level;
         Mgr.TimeLevelPlay = playTime;
-        Play("close result", "open result", "wait 5");
+        Play("wait 5");
+        Mgr.NowLevel = playedLevel;
+        Mgr.SaveUserData();
     }
 
     [Fact]

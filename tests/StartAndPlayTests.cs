@@ -89,7 +89,7 @@ public class StartAndPlayTests : GameTest
     public void NextLoadsTheFollowingMazeAndRestartStartsItAgain()
     {
         ClearLevelOne();
-        Play("close result", "tap Mgr_InGameMaze.BtnClick_Next", "wait 2");
+        Play("continue", "wait 2");
 
         Assert.Equal(2, Mgr.NowLevel);
         Assert.Equal(SceneBuilder.Mazes[1].Sum(row => row.Count(cell => cell == '#')), Mgr.List_WallBounds.Count);
@@ -109,7 +109,8 @@ public class StartAndPlayTests : GameTest
     public void NextAtTheLastLevelReloadsIt()
     {
         StartWithSave(3, 3, 3);
-        Play("tap Mgr_InGameMaze.BtnClick_Next", "wait 2");
+        Play(Clears[2]);
+        Play("wait 5", "continue", "wait 2");
 
         Assert.Equal(3, Mgr.NowLevel);
         Assert.True(Mgr.isLoadGame);

@@ -109,7 +109,7 @@ public static class SceneBuilder
             Wire(result, name, Node(name, panResult));
         }
         // The result's Continue button hides the result and calls BtnClick_Next.
-        scene.Buttons["continue"] = scene.Buttons["tap Mgr_InGameMaze.BtnClick_Next"] = ((GameObject)Field(result, "Obj_BtnContinue")).AddComponent<Button>();
+        scene.Buttons["continue"] = scene.Buttons["tap Mgr_InGameMaze.BtnClick_Next"] = ButtonOn(result, "Obj_BtnContinue");
         foreach (string name in new[] { "Tr_StarGet1", "Tr_StarGet2", "Tr_StarGet3" })
         {
             Wire(result, name, Node(name, panResult, false).transform);
@@ -132,21 +132,21 @@ public static class SceneBuilder
         }
         Wire(chrSelect, "Items_Chr", scene.ChrItems, "img_CenterChr", Add<Image>("CenterChr", chrSelect.transform),
             "Obj_BtnSelect", Node("BtnSelect", chrSelect.transform), "spriteLoader", spriteLoader);
-        scene.Buttons["tap Ctr_ChrSelect.BtnClick_Select"] = ((GameObject)Field(chrSelect, "Obj_BtnSelect")).AddComponent<Button>();
+        scene.Buttons["tap Ctr_ChrSelect.BtnClick_Select"] = ButtonOn(chrSelect, "Obj_BtnSelect");
 
         Ctr_Setting setting = Add<Ctr_Setting>("PanSet", canvas, false);
         foreach (string name in new[] { "Obj_SoundOff", "Obj_SoundOn", "Obj_VibeOn", "Obj_VibeOff", "Obj_Restore" })
         {
             Wire(setting, name, Node(name, setting.transform));
         }
-        scene.Buttons["tap Mgr_InGameMaze.RestoreNoAds"] = ((GameObject)Field(setting, "Obj_Restore")).AddComponent<Button>();
+        scene.Buttons["tap Mgr_InGameMaze.RestoreNoAds"] = ButtonOn(setting, "Obj_Restore");
 
         Ctr_GetChr getChr = Add<Ctr_GetChr>("PanGetChr", canvas, false);
         Wire(getChr, "Obj_BtnSelect", Node("BtnSelect", getChr.transform), "Obj_BtnClose", Node("BtnClose", getChr.transform),
             "Obj_PopUp", Node("PopUp", getChr.transform), "img_Chr", Add<Image>("Chr", getChr.transform),
             "spriteLoader", spriteLoader, "snd_getChr", Clip("snd_getChr"));
-        scene.Buttons["tap Ctr_GetChr.BtnClick_Select"] = ((GameObject)Field(getChr, "Obj_BtnSelect")).AddComponent<Button>();
-        scene.Buttons["tap Ctr_GetChr.BtnClick_Close"] = ((GameObject)Field(getChr, "Obj_BtnClose")).AddComponent<Button>();
+        scene.Buttons["tap Ctr_GetChr.BtnClick_Select"] = ButtonOn(getChr, "Obj_BtnSelect");
+        scene.Buttons["tap Ctr_GetChr.BtnClick_Close"] = ButtonOn(getChr, "Obj_BtnClose");
 
         Wire(mgr, "Obj_PanResult", result.gameObject, "Obj_PanLevel", levelPopup.gameObject, "Obj_PanChrSelect", chrSelect.gameObject,
             "Obj_PanSet", setting.gameObject, "ChrGetPop", getChr);
@@ -249,6 +249,12 @@ public static class SceneBuilder
     static T Add<T>(string name, Transform parent, bool active = true) where T : Component
     {
         return Node(name, parent, active).AddComponent<T>();
+    }
+
+    // A scene button on the game object that this serialized field holds.
+    static Button ButtonOn(object target, string field)
+    {
+        return ((GameObject)Field(target, field)).AddComponent<Button>();
     }
 
     static Sprite Blank(string name)

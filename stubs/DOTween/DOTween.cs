@@ -150,6 +150,12 @@ namespace DG.Tweening
             return Add(new Tweener(target, getter, setter, end, duration));
         }
 
+        // A single value, carried in x.
+        internal static Tweener To(object target, Func<float> getter, Action<float> setter, float end, float duration)
+        {
+            return To(target, () => new Vector3(getter(), 0f), value => setter(value.x), new Vector3(end, 0f), duration);
+        }
+
         internal static void Advance(float deltaTime)
         {
             foreach (Tween tween in running.ToArray())
@@ -190,22 +196,22 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform transform, float endValue, float duration)
         {
-            return DOTween.To(transform, () => new Vector3(transform.position.y, 0f), value => transform.position = new Vector3(transform.position.x, value.x, transform.position.z), new Vector3(endValue, 0f), duration);
+            return DOTween.To(transform, () => transform.position.y, value => transform.position = new Vector3(transform.position.x, value, transform.position.z), endValue, duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform transform, float endValue, float duration)
         {
-            return DOTween.To(transform, () => new Vector3(transform.anchoredPosition.y, 0f), value => transform.anchoredPosition = new Vector2(transform.anchoredPosition.x, value.x), new Vector3(endValue, 0f), duration);
+            return DOTween.To(transform, () => transform.anchoredPosition.y, value => transform.anchoredPosition = new Vector2(transform.anchoredPosition.x, value), endValue, duration);
         }
 
         public static Tweener DOFade(this Image image, float endValue, float duration)
         {
-            return DOTween.To(image, () => new Vector3(image.color.a, 0f), value => image.color = new Color(image.color.r, image.color.g, image.color.b, value.x), new Vector3(endValue, 0f), duration);
+            return DOTween.To(image, () => image.color.a, value => image.color = new Color(image.color.r, image.color.g, image.color.b, value), endValue, duration);
         }
 
         public static Tweener DOFillAmount(this Image image, float endValue, float duration)
         {
-            return DOTween.To(image, () => new Vector3(image.fillAmount, 0f), value => image.fillAmount = value.x, new Vector3(endValue, 0f), duration);
+            return DOTween.To(image, () => image.fillAmount, value => image.fillAmount = value, endValue, duration);
         }
 
         /// <summary>Stops the tweens of this target where they are; returns how many.</summary>

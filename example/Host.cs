@@ -67,7 +67,7 @@ public class Host
                 return Swipe(Vector2.right);
             case "back":
                 Input.SetKey(KeyCode.Escape, true);
-                EngineHost.RunFrame(Frame);
+                Run(0.1f);
                 Input.SetKey(KeyCode.Escape, false);
                 return true;
             case "pause":

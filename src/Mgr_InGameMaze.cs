@@ -431,7 +431,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	void Update() {
 		// Escape first closes any open panel; only with no panel open does it hand off to the
 		// home-button handler.
-		if(Input.GetKey(KeyCode.Escape)) {
+		if(Input.GetKeyDown(KeyCode.Escape)) {
 			if(Obj_PanChrSelect.activeSelf || Obj_PanLevel.activeSelf || Obj_PanSet.activeSelf) {
 				Obj_PanChrSelect.SetActive(false);
 				Obj_PanLevel.SetActive(false);
@@ -615,12 +615,12 @@ public class Mgr_InGameMaze : MonoBehaviour {
 
 			nowMissionChrID = _missionChrId;
 			
-		} else {
+		} else if(!string.IsNullOrEmpty(nowMissionChrID)) {
+			// With every character unlocked the ID is empty and the gauge stays as it is.
 			if(img_unlockGauge.fillAmount >= 1f) {
 				img_unlockGauge.fillAmount = 0f;
 			}
 
-			// Dic_ChrInfo lookup throws if nowMissionChrID is empty or unknown.
 			if(totalStar > Dic_ChrInfo[nowMissionChrID].startStar) {
 				float _amount = 0f;
 				// Progress within the range, e.g. start 10, need 30, 18 stars gives 0.4 with 12

@@ -77,7 +77,7 @@ public class DeviceAndServiceTests : GameTest
         Assert.DoesNotContain("home button", Printed());
 
         Play("back");
-        Assert.Contains("Helper: home button", Printed());
+        Assert.Single(Regex.Matches(Printed(), "Helper: home button"));
     }
 
     [Fact]

@@ -41,6 +41,7 @@ public class StartAndPlayTests : GameTest
     [InlineData(1, 2, 3)]   // at or below the starred levels: the first level without stars
     [InlineData(2, 3, 3)]   // every level starred: capped at MaxLevel
     [InlineData(3, 1, 3)]   // above the starred levels: kept as saved
+    [InlineData(2, 10, 3)]  // stars past every character's range: no mission character
     public void ResumeLevel(int savedLevel, int starredLevels, int resumed)
     {
         StartWithSave(savedLevel, Enumerable.Repeat(3, starredLevels).ToArray());

@@ -36,6 +36,7 @@ namespace UnityEngine
         static bool held;
         static bool pressed;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition { get; private set; }
@@ -50,9 +51,9 @@ namespace UnityEngine
             return button == 0 && held;
         }
 
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
-            return keys.Contains(key);
+            return keysDown.Contains(key);
         }
 
         /// <summary>Host: the mouse button held or not, at this screen point, for the next frames.</summary>
@@ -68,7 +69,10 @@ namespace UnityEngine
         {
             if (down)
             {
-                keys.Add(key);
+                if (keys.Add(key))
+                {
+                    keysDown.Add(key);
+                }
             }
             else
             {
@@ -79,12 +83,14 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             pressed = false;
+            keysDown.Clear();
         }
 
         internal static void Clear()
         {
             held = pressed = false;
             keys.Clear();
+            keysDown.Clear();
         }
     }
 

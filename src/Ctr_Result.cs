@@ -256,16 +256,16 @@ public class Ctr_Result : MonoBehaviour
         Mgr_InGameMaze.Instance.TotalGamePlay++;
 
         // 리뷰 팝업 체크
-        if (PlayerPrefs.GetInt("REVIEW", 0) >= 0)
+        if (PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.Review, 0) >= 0)
         {
-            if ((int)(System.DateTime.Today - System.DateTime.Parse(PlayerPrefs.GetString("REVIEWTIME"))).TotalDays > 0)
+            if ((int)(System.DateTime.Today - System.DateTime.Parse(PlayerPrefs.GetString(AppDefine.constPlayerPrefsKey.ReviewTime))).TotalDays > 0)
             {
-                if (Mgr_InGameMaze.Instance.TotalGamePlay > PlayerPrefs.GetInt("REVIEW", 0) + 20)
+                if (Mgr_InGameMaze.Instance.TotalGamePlay > PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.Review, 0) + 20)
                 {   // 20판 이상 플레이, 하루 지나야 재팝업 쓰이게
                     Mgr_InGameMaze.Instance.LogEvent("Show_Review_Pop");
                     Pan_Review.SetActive(true);
-                    PlayerPrefs.SetInt("REVIEW", Mgr_InGameMaze.Instance.TotalGamePlay);
-                    PlayerPrefs.SetString("REVIEWTIME", System.DateTime.Today.ToString());
+                    PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.Review, Mgr_InGameMaze.Instance.TotalGamePlay);
+                    PlayerPrefs.SetString(AppDefine.constPlayerPrefsKey.ReviewTime, System.DateTime.Today.ToString());
                 }
             }
         }

@@ -36,7 +36,7 @@ public class Ctr_Setting : MonoBehaviour
     {
         // The object names run opposite to the values: a value of 0 means sound on, yet
         // Obj_SoundOff is the one shown. BtnClick_Sound keeps the same pairing.
-        if (PlayerPrefs.GetInt("MUTE_SFX", 0) == 0)
+        if (PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.MuteSFX, 0) == 0)
         {
             Obj_SoundOff.SetActive(true);
             Obj_SoundOn.SetActive(false);
@@ -49,7 +49,7 @@ public class Ctr_Setting : MonoBehaviour
 
         // VIBRATOR uses 0 for on and 1 for off; BtnClick_Vibe sets useVibrator from the same
         // mapping.
-        if (PlayerPrefs.GetInt("VIBRATOR", 0) == 0)
+        if (PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.Vibrator, 0) == 0)
         {
             Obj_VibeOff.SetActive(true);
             Obj_VibeOn.SetActive(false);
@@ -75,14 +75,14 @@ public class Ctr_Setting : MonoBehaviour
     {
         if (_on)
         {
-            PlayerPrefs.SetInt("MUTE_SFX", 0);
+            PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.MuteSFX, 0);
             AudioMgr.Instance.MuteSFX = false;
             Obj_SoundOff.SetActive(true);
             Obj_SoundOn.SetActive(false);
         }
         else
         {
-            PlayerPrefs.SetInt("MUTE_SFX", 1);
+            PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.MuteSFX, 1);
             AudioMgr.Instance.MuteSFX = true;
             Obj_SoundOff.SetActive(false);
             Obj_SoundOn.SetActive(true);
@@ -93,14 +93,14 @@ public class Ctr_Setting : MonoBehaviour
     {
         if (_on)
         {
-            PlayerPrefs.SetInt("VIBRATOR", 0);
+            PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.Vibrator, 0);
             Mgr_InGameMaze.Instance.useVibrator = true;
             Obj_VibeOff.SetActive(true);
             Obj_VibeOn.SetActive(false);
         }
         else
         {
-            PlayerPrefs.SetInt("VIBRATOR", 1);
+            PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.Vibrator, 1);
             Mgr_InGameMaze.Instance.useVibrator = false;
             Obj_VibeOff.SetActive(false);
             Obj_VibeOn.SetActive(true);
@@ -129,7 +129,7 @@ public class Ctr_Setting : MonoBehaviour
                 {
                     if (_result)
                     {
-                        PlayerPrefs.SetInt("GPGSAGCLOGIN", 1);
+                        PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.LoginPlatform, 1);
 
                         if (Application.platform == RuntimePlatform.Android)
                         {
@@ -159,7 +159,7 @@ public class Ctr_Setting : MonoBehaviour
             {
                 if (_result)
                 {
-                    PlayerPrefs.SetInt("GPGSAGCLOGIN", 1);
+                    PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.LoginPlatform, 1);
 
                     if (Application.platform == RuntimePlatform.Android)
                     {

@@ -76,7 +76,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		get { return _TotalGamePlay; }
 		set { 
 			_TotalGamePlay = value;
-			PlayerPrefs.SetInt("TOTGMPLAY", _TotalGamePlay);
+			PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.TotalGamePlay, _TotalGamePlay);
 		}
 	}
 
@@ -129,18 +129,18 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	void Start() {
 		ev_uuid = SystemInfo.deviceUniqueIdentifier;
 
-		if (!PlayerPrefs.HasKey ("InstallDate")) {
+		if (!PlayerPrefs.HasKey (AppDefine.constPlayerPrefsKey.InstallDate)) {
 			isNRU = true;
 			dayFromInstall = 0;
 			// First launch marks a new user and records the install date, which later feeds the
 			// "Day" parameter of every analytics event.
-			PlayerPrefs.SetString ("InstallDate", System.DateTime.Today.ToString ());
-			PlayerPrefs.SetString ("REVIEWTIME", System.DateTime.Today.AddDays(-1).ToString ());
+			PlayerPrefs.SetString (AppDefine.constPlayerPrefsKey.InstallDate, System.DateTime.Today.ToString ());
+			PlayerPrefs.SetString (AppDefine.constPlayerPrefsKey.ReviewTime, System.DateTime.Today.AddDays(-1).ToString ());
 
 		} else {
 			// Whole days since the stored install date, parsed with the current culture; the same
 			// string is written and parsed on this device.
-			dayFromInstall = (int)(System.DateTime.Today - System.DateTime.Parse (PlayerPrefs.GetString ("InstallDate"))).TotalDays;
+			dayFromInstall = (int)(System.DateTime.Today - System.DateTime.Parse (PlayerPrefs.GetString (AppDefine.constPlayerPrefsKey.InstallDate))).TotalDays;
 		}
 
 		// init AOS Native
@@ -149,13 +149,13 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		// Init GOS SDK 
 		LoadSDK();
 
-		_TotalGamePlay = PlayerPrefs.GetInt("TOTGMPLAY", 0);
-		if(PlayerPrefs.GetInt("MUTE_SFX", 0) == 1) {
+		_TotalGamePlay = PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.TotalGamePlay, 0);
+		if(PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.MuteSFX, 0) == 1) {
 			AudioMgr.Instance.MuteSFX = true;
 		}
 		// The stored flag is inverted: 1 means vibration is turned off, and a missing key leaves
 		// it on.
-		if(PlayerPrefs.GetInt("VIBRATOR", 0) == 1) {
+		if(PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.Vibrator, 0) == 1) {
 			useVibrator = false;
 		} else {
 			useVibrator = true;
@@ -554,7 +554,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	public void BtnClick_Review() {
 		PlaySfx_Click();
 
-		PlayerPrefs.SetInt("REVIEW", -1);
+		PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.Review, -1);
 		if(Application.platform == RuntimePlatform.Android) {
 			Application.OpenURL("market://details?id=com.obberex.fill.maze.color.cube.puzzle");
 		}
@@ -843,7 +843,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 			LogEventAF("first_open");
 		}
 
-		GotNoAds = PlayerPrefs.GetInt("ADSVIP", 0) == 1;
+		GotNoAds = PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.NoAdsGot, 0) == 1;
 		// A new user sees no banner on the first session even without the purchase.
 		if(!GotNoAds && !isNRU) {
 			GOS_AppHelper.Instance.bannerView.Show();
@@ -876,7 +876,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		CheckAppConfig_N_GotItem();
 
 		// 로그인을 하지 않았지만, 런쳐에서 자동으로 로그인을 진행.. 자동 로그인 언로그..
-		if(PlayerPrefs.GetInt("GPGSAGCLOGIN", 0) == 1) {
+		if(PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.LoginPlatform, 0) == 1) {
 			GOS_AppHelper.Instance.Init_GPGS_AGC(null);
 		}
 
@@ -924,7 +924,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 	}
 
 	public void RestoreNoAds() {
-		if(Application.platform == RuntimePlatform.IPhonePlayer && PlayerPrefs.GetInt("ADSVIP", 0) == 0) {
+		if(Application.platform == RuntimePlatform.IPhonePlayer && PlayerPrefs.GetInt(AppDefine.constPlayerPrefsKey.NoAdsGot, 0) == 0) {
 			GOS_AppHelper.Instance.IAP_RestorePurchase(Check_RestoreIOSPurchase);
 		}
 	}
@@ -955,11 +955,11 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		if(!GotNoAds) {
 			SetVisible_BannerAds(true);
 			Obj_NoAdsBtn.SetActive(true);
-			PlayerPrefs.SetInt("ADSVIP", 0);
+			PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.NoAdsGot, 0);
 		} else {
 			SetVisible_BannerAds(false);
 			Obj_NoAdsBtn.SetActive(false);
-			PlayerPrefs.SetInt("ADSVIP", 1);
+			PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.NoAdsGot, 1);
 		}
 	}
 
@@ -1052,7 +1052,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 
 	void BuyNoAdsComplete_Invoke() {
 		GotNoAds = true;
-		PlayerPrefs.SetInt("ADSVIP", 1);
+		PlayerPrefs.SetInt(AppDefine.constPlayerPrefsKey.NoAdsGot, 1);
 		SetVisible_BannerAds(false);
 		Obj_NoAdsBtn.SetActive(false);
 	}
@@ -1074,7 +1074,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 			CheckLocalPushSend();
 		} else {
 			GOS_AppHelper.Instance.LocalPushCalcelAll();
-			dayFromInstall = (int)(System.DateTime.Today - System.DateTime.Parse (PlayerPrefs.GetString ("InstallDate"))).TotalDays;
+			dayFromInstall = (int)(System.DateTime.Today - System.DateTime.Parse (PlayerPrefs.GetString (AppDefine.constPlayerPrefsKey.InstallDate))).TotalDays;
 		}
 	}
 

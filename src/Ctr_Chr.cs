@@ -118,18 +118,18 @@ public class Ctr_Chr : MonoBehaviour
             }
         }
 
-        int _collTIle = -1;
+        int _collWall = -1;
         // Only the first wall that overlaps is used; the snap in the branches below relies on that
         // single wall's bounds.
         for (int i = 0; i < Mgr_InGameMaze.Instance.List_WallBounds.Count; i++)
         {
             if (Mgr_InGameMaze.Instance.List_WallBounds[i].BoxBounds.Intersects(BlockCtr.BoxBounds))
             {
-                _collTIle = i;
+                _collWall = i;
                 break;
             }
         }
-        if (_collTIle > -1)
+        if (_collWall > -1)
         {
             FixPos = transform.position;
             // Only one axis is snapped, matching the one non-zero component of MoveDir; checking x
@@ -138,22 +138,22 @@ public class Ctr_Chr : MonoBehaviour
             {
                 // Snap flush against the wall's near face, half a tile away from its centre edge:
                 // a wall at x 5 with extents.x 0.5 and TileSize 1 leaves the character at x 4.
-                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.x - (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collWall].transform.position.x - (Mgr_InGameMaze.Instance.List_WallBounds[_collWall].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_hori");
             }
             else if (MoveDir.x < 0)
             {
-                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.x + (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.x = Mgr_InGameMaze.Instance.List_WallBounds[_collWall].transform.position.x + (Mgr_InGameMaze.Instance.List_WallBounds[_collWall].BoxBounds.extents.x + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_hori");
             }
             else if (MoveDir.y > 0)
             {
-                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.y - (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collWall].transform.position.y - (Mgr_InGameMaze.Instance.List_WallBounds[_collWall].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_verti_top");
             }
             else if (MoveDir.y < 0)
             {
-                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].transform.position.y + (Mgr_InGameMaze.Instance.List_WallBounds[_collTIle].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
+                FixPos.y = Mgr_InGameMaze.Instance.List_WallBounds[_collWall].transform.position.y + (Mgr_InGameMaze.Instance.List_WallBounds[_collWall].BoxBounds.extents.y + ((Mgr_InGameMaze.Instance.NowMazeCtr.TileSize) * 0.5f));
                 aniChr.Play("chr_hit_verti");
             }
             transform.position = FixPos;

@@ -105,7 +105,7 @@ public class Ctr_LevelPopup : MonoBehaviour
         // Four columns per row: this scrolls so the current level's row sits about two rows down
         // from the top. For example, index 152 on tab 1 gives 52/4-2 = 11 rows of height plus
         // spacing.
-        float posY = (float)(levelIdx - NowTapIdx * 100) / (float)4 - 2;
+        float posY = (float)(levelIdx - NowTapIdx * 100) / 4 - 2;
         posY = (GR_Content.cellSize.y + GR_Content.spacing.y) * posY;
 
         // Clamped between the top and the last row minus two; with fewer than eight items the

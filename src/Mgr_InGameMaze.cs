@@ -622,10 +622,9 @@ public class Mgr_InGameMaze : MonoBehaviour {
 			}
 
 			if(totalStar > Dic_ChrInfo[nowMissionChrID].startStar) {
-				float _amount = 0f;
 				// Progress within the range, e.g. start 10, need 30, 18 stars gives 0.4 with 12
 				// left.
-				_amount = (float)(totalStar - Dic_ChrInfo[nowMissionChrID].startStar) / (float)(Dic_ChrInfo[nowMissionChrID].needStar - Dic_ChrInfo[nowMissionChrID].startStar);
+				float _amount = (float)(totalStar - Dic_ChrInfo[nowMissionChrID].startStar) / (Dic_ChrInfo[nowMissionChrID].needStar - Dic_ChrInfo[nowMissionChrID].startStar);
 
 				if(img_unlockGauge.fillAmount != _amount) {
 					img_unlockGauge.DOKill(false);
@@ -898,7 +897,6 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		if(_ckResult == GOS_AppHelper.PurchaseResult.Success && _UnFinish != null)
 		{
 			string purchaseProductID = _UnFinish.definition.id;
-			string receipt = _UnFinish.receipt;
 
 			GOS_AppHelper.Instance.IAP_FinishPurchase(purchaseProductID);
 
@@ -909,11 +907,10 @@ public class Mgr_InGameMaze : MonoBehaviour {
 		}
 	}
 
-	void Check_RestoreIOSPurchase(GOS_AppHelper.PurchaseResult _ckResult, UnityEngine.Purchasing.Product _Resotre) {
-		if(_ckResult == GOS_AppHelper.PurchaseResult.Success && _Resotre != null)
+	void Check_RestoreIOSPurchase(GOS_AppHelper.PurchaseResult _ckResult, UnityEngine.Purchasing.Product _Restore) {
+		if(_ckResult == GOS_AppHelper.PurchaseResult.Success && _Restore != null)
 		{
-			string purchaseProductID = _Resotre.definition.id;
-			string receipt = _Resotre.receipt;
+			string purchaseProductID = _Restore.definition.id;
 
 			GOS_AppHelper.Instance.IAP_FinishPurchase(purchaseProductID);
 
@@ -1029,7 +1026,6 @@ public class Mgr_InGameMaze : MonoBehaviour {
 			if(_iapResult == GOS_AppHelper.PurchaseResult.Success) { 
 				// Buy 성공..
 				string purchaseProductID = _data.definition.id;
-				string receipt = _data.receipt;
 
 				GOS_AppHelper.Instance.IAP_FinishPurchase(purchaseProductID);
 				AppUtil.SendEventPurchase("2.99");
@@ -1130,7 +1126,7 @@ public class Mgr_InGameMaze : MonoBehaviour {
 
 		int cnt = 2;
 		for(int i = 0; i < _params.Length; i += 2) {
-			string _key = _params[i].GetType().Equals(typeof(string)) ? (string)_params[i] : _params[i].ToString();
+			string _key = _params[i].ToString();
 			string _keyWs = _key.Replace(" ", "_");
 			if(_params[i].GetType().Equals(typeof(string))) {
 				sendFB_EvDic.Add(_keyWs, _params[i + 1]);
